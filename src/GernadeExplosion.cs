@@ -37,7 +37,8 @@ public class GernadeExplosion : MonoBehaviour {
 				// reward is 200 coins, and Objectives goes down by one.
 				if (col.tag == "EnemyShark" && col.gameObject != shark) {
 					shark = col.gameObject;
-					Preferences.Instance.Coins += 200;
+					DataHandler.Instance.Data.coins += 200;
+					SaveLoadManager.SaveDate (DataHandler.Instance.Data);
 					col.gameObject.GetComponent<splineMove> ().Stop ();
 					col.gameObject.GetComponent<SharkAI> ().RemoveComponentOnDeath ();
 					LevelManager.Instance.Objectives--;

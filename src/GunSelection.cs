@@ -62,6 +62,7 @@ public class GunSelection : MonoBehaviour {
         UpdateCoinsText();
         FillBar.value = 0f;
         currentGunNo = 1;
+        skinno = 1;
         GunStatus();
         ConsoliAds.Instance.LoadRewarded(9);
 
@@ -220,6 +221,7 @@ public class GunSelection : MonoBehaviour {
     }
     public void SelectSkin(int no)
     {
+        skinno = no;
         Gun.sprite = gunUiSprites[currentGunNo - 1].gunSprite[no-1];
     }
 

@@ -290,7 +290,7 @@ namespace Archery {
 			PhotonNetwork.player.SetCustomProperties(prop);
 
 			playerScore = (int)PhotonNetwork.player.customProperties["Score"];
-
+			MultiPlayerGamePlayManager.Instance.resultPanel.SetActive (false);
 		}
 
 		void OnBulletHit(string name){
@@ -330,6 +330,10 @@ namespace Archery {
 			ExitGames.Client.Photon.Hashtable prop = new ExitGames.Client.Photon.Hashtable();
 			prop.Add("Rematch", true);
 			PhotonNetwork.player.SetCustomProperties(prop);
+			// Once both players asked, the match starts again for both.
+			if ((bool)PhotonNetwork.player.GetNext ().CustomProperties ["Rematch"]) {
+				photonView.RPC ("ResetAllValues", PhotonTargets.All, string.Empty);
+			}
 		}
 
 		System.Collections.IEnumerator ResetPlayer(){

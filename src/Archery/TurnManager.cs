@@ -32,6 +32,7 @@ namespace Archery {
 
         public void AssignTurn()
         {
+            activePlayer = 1;
             players[1].TurnStart();
         }
 
