@@ -58,6 +58,11 @@ public static class Program
 
     static void Play(string move, string argument)
     {
+        if (Archery.GameManagerforMultiplayer.Instance == null)
+        {
+            Console.WriteLine("the opponent plays in the arena");
+            return;
+        }
         switch (move)
         {
             case "join": opponent = new Opponent(argument ?? "Robin"); break;

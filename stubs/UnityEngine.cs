@@ -486,13 +486,12 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
 
         // Weaker with distance, none beyond the radius.
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
         {
             Vector3 away = transform.position - (explosionPosition - Vector3.up * upwardsModifier);
-            velocity += away.normalized * (explosionForce * Math.Max(0, 1 - away.magnitude / explosionRadius) / mass);
+            velocity += away.normalized * (explosionForce * Math.Max(0, 1 - away.magnitude / explosionRadius));
         }
     }
 
@@ -523,11 +522,10 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.Events
 {
+    // No listener is added to one here, so an invoke reaches none.
     public class UnityEvent<T0>
     {
-        readonly List<Action<T0>> listeners = new List<Action<T0>>();
-        public void AddListener(Action<T0> call) => listeners.Add(call);
-        public void Invoke(T0 arg) => listeners.ForEach(l => l(arg));
+        public void Invoke(T0 arg) { }
     }
 }
 
