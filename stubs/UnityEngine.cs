@@ -214,6 +214,11 @@ namespace UnityEngine
             if (!m.live && m.enabled && m.gameObject.activeInHierarchy) { m.live = true; Send(m, "OnEnable"); }
         }
 
+        static void Disable(MonoBehaviour m)
+        {
+            if (m.live) { m.live = false; Send(m, "OnDisable"); }
+        }
+
         internal static void Activate(GameObject g)
         {
             if (loading || !g.activeInHierarchy) return;
@@ -223,7 +228,7 @@ namespace UnityEngine
 
         internal static void Deactivate(GameObject g)
         {
-            foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().Where(m => m.live).ToList()) { m.live = false; Send(m, "OnDisable"); }
+            foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().ToList()) Disable(m);
             foreach (Transform child in g.transform.children.ToList()) Deactivate(child.gameObject);
         }
 
@@ -276,7 +281,7 @@ namespace UnityEngine
             {
                 if (o is GameObject g) { Kill(g); continue; }
                 var c = (Component)o;
-                if (c is MonoBehaviour m && m.live) { m.live = false; Send(m, "OnDisable"); }
+                if (c is MonoBehaviour m) Disable(m);
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
             }
