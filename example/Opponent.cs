@@ -20,11 +20,13 @@ public class Opponent
         PhotonNetwork.OnRpcToOthers += Receive;
     }
 
-    // Its Shoot, its arrow scoring and landing, then its AlterTurn and ResetPlayer.
+    // Its Shoot (its own ArrowRelease adds the set that its shot closes), its arrow scoring and landing, then its
+    // AlterTurn and ResetPlayer.
     public void Shoot(int points)
     {
         GameManagerforMultiplayer game = GameManagerforMultiplayer.Instance;
         game.SetTurns(game.GetTurns() + 1);
+        if (game.GetTurns() >= 4) game.SetMatchSets(game.GetMatchSets() + 1);
         view.RPC("ArrowRelease", PhotonTargets.All, string.Empty);
         Set(player, "Score", (int)player.CustomProperties["Score"] + points);
         Set(player, "Active", 0);

@@ -315,6 +315,7 @@ public class GunSelection : MonoBehaviour {
         {
             DataHandler.Instance.Data.Guns[currentGunNo - 1].Ammo += 20;
             SaveLoadManager.SaveDate(DataHandler.Instance.Data);
+            ConsoliAds.Instance.LoadRewarded(9);
             price.text = "<color=white>Bullets :</color>" + DataHandler.Instance.Data.Guns[currentGunNo - 1].Ammo.ToString();
         }
       

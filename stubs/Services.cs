@@ -15,7 +15,7 @@ namespace GameAnalyticsSDK
     }
 }
 
-/// <summary>A rewarded video loaded for a placement stays ready; showing one plays it to the end.</summary>
+/// <summary>A rewarded video loaded for a placement stays ready until it is shown, and then plays to the end.</summary>
 public class ConsoliAds
 {
     public static ConsoliAds Instance = new ConsoliAds();
@@ -26,7 +26,7 @@ public class ConsoliAds
     public bool IsRewardedVideoAvailable(int placement) => ready.Contains(placement);
     public void ShowRewardedVideo(int placement)
     {
-        if (ready.Contains(placement)) onRewardedVideoAdCompletedEvent?.Invoke();
+        if (ready.Remove(placement)) onRewardedVideoAdCompletedEvent?.Invoke();
     }
     public void ShowInterstitial(int placement) => Debug.Log("ad: interstitial " + placement);
 }

@@ -57,6 +57,8 @@ public class MatchTests : Scene
         Assert.Equal("Your Turn", Text("ActivePlayer"));
         Assert.True(Game.localPlayerCam[0].enabled);
         Assert.Contains(Text("TurnTimer"), new[] { "4", "5" });
+        int resets = 0;
+        PhotonNetwork.OnRpcToOthers += (view, method, parameters) => resets += method == "ResetArrows" ? 1 : 0;
         Time.Run(5.2f);
         Assert.Equal("2", Text("TurnCount"));
         Assert.Equal(5, Property(Me, "Score"));
@@ -64,6 +66,7 @@ public class MatchTests : Scene
         Assert.True(BulletTimeCamera.Instance.transform.position.z > 10);
         Time.Run(2);
         Assert.Equal(Game.transform.position, BulletTimeCamera.Instance.transform.position);
+        Assert.Equal(1, resets);
     }
 
     [Theory]
@@ -81,6 +84,9 @@ public class MatchTests : Scene
         Assert.Equal(myRoundWins, Property(Me, "RoundWins"));
         Assert.Equal(opponentRoundWins, Property(opponent.player, "RoundWins"));
         Assert.Equal(0, Property(Me, "Score") + Property(opponent.player, "Score"));
+        Game.SetTurns(3);
+        opponent.Shoot(0);
+        Assert.Equal("3", Text("Set"));
     }
 
     [Theory]
@@ -108,7 +114,7 @@ public class MatchTests : Scene
         Game.SetMatchSets(2);
         Time.Run(5.1f);
         opponent.Rematch();
-        Time.Run(5);
+        Time.Run(1);
         Assert.True(On("ResultPanel"));
         Assert.Equal(1, Property(Me, "RoundWins"));
         Named<MultiPlayerGamePlayManager>("MatchUI").Rematch();

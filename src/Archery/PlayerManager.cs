@@ -177,10 +177,9 @@ namespace Archery {
 				MultiPlayerGamePlayManager.Instance.opponentScore.text = remote.CustomProperties ["Score"].ToString ();
 
 
-				// After two completed sets the result runs, and it starts again on each one-second
-				// poll while the count holds.
-				if (GameManagerforMultiplayer.Instance.GetMatchSets () >= 2) {
-				
+				// After two completed sets the result runs once; a rematch clears gameover.
+				if (GameManagerforMultiplayer.Instance.GetMatchSets () >= 2 && !GameManagerforMultiplayer.Instance.gameover) {
+					GameManagerforMultiplayer.Instance.gameover = true;
 					StartCoroutine (DisplayResult (local,remote));
 				}
 					
@@ -265,8 +264,8 @@ namespace Archery {
 		void ArrowRelease(string id){
 			Debug.LogError ("startrpc");
 			GameManagerforMultiplayer.Instance.turnText.text = GameManagerforMultiplayer.Instance.GetTurns ().ToString ();
-			// Every client runs this, so with Turns at 4 or more each client adds one to Sets.
-			if (GameManagerforMultiplayer.Instance.GetTurns () >= 4) {
+			// Every client runs this; only the shooter's client adds one to Sets once Turns is at 4 or more.
+			if (photonView.isMine && GameManagerforMultiplayer.Instance.GetTurns () >= 4) {
 				GameManagerforMultiplayer.Instance.globalSets = GameManagerforMultiplayer.Instance.GetMatchSets();
 				GameManagerforMultiplayer.Instance.globalSets++;
 				GameManagerforMultiplayer.Instance.SetMatchSets (GameManagerforMultiplayer.Instance.globalSets);
@@ -295,6 +294,9 @@ namespace Archery {
 
 		void OnBulletHit(string name){
 			Debug.LogError ("onbullethit");
+			// Every copy hears the hit; only this client's own player passes the turn.
+			if (!photonView.isMine)
+				return;
 			// The turn passes right away; the camera and arrow reset follow after a two-second
 			// delay.
 			AlterTurn ();
