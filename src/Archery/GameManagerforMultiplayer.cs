@@ -119,11 +119,11 @@ namespace Archery {
 
 			// Runs once, after the second player joins; startGame stops any repeat.
 			if (PhotonNetwork.room.PlayerCount == 2) {
-				PhotonPlayer p = PhotonNetwork.player.GetNext ();
+				PhotonPlayer remote = PhotonNetwork.player.GetNext ();
 				// The casts need the opponent to have already published "gun" and "gunskin", which
 				// PlayerManager.Start does.
-				MyGameManager.Instance.opponentSelectedGun = (int)p.customProperties ["gun"];
-				MyGameManager.Instance.opponentSelectedskin = (int)p.customProperties ["gunskin"];
+				MyGameManager.Instance.opponentSelectedGun = (int)remote.customProperties ["gun"];
+				MyGameManager.Instance.opponentSelectedskin = (int)remote.customProperties ["gunskin"];
 				MultiPlayerGamePlayManager.Instance.StartTime ();
 				startGame = true;
 				AlterTurn(string.Empty);
@@ -154,18 +154,18 @@ namespace Archery {
 				}
 
 				Debug.Log ("My event called");
-				// With two players, otherPlayers[0] is the non-master, so in spite of the variable
-				// names the opponent becomes Active and the master does not.
-				PhotonPlayer master = PhotonNetwork.otherPlayers [0];
-				PhotonPlayer notMaster = PhotonNetwork.player;
+				// With two players, otherPlayers[0] is the opponent, so it becomes Active and the
+				// master does not.
+				PhotonPlayer remote = PhotonNetwork.otherPlayers [0];
+				PhotonPlayer local = PhotonNetwork.player;
 
 				ExitGames.Client.Photon.Hashtable prop = new ExitGames.Client.Photon.Hashtable();
 				prop.Add("Active", 0);
-				notMaster.SetCustomProperties(prop);
+				local.SetCustomProperties(prop);
 
 				prop = new ExitGames.Client.Photon.Hashtable();
 				prop.Add("Active", 1);
-				master.SetCustomProperties(prop);
+				remote.SetCustomProperties(prop);
 				StartCoroutine(waitForcamchange());
 
 			
