@@ -139,7 +139,6 @@ namespace Archery {
 				//is it your turn??
 				isTurn = (int)remote.customProperties ["Active"] == 0;
 
-				GameObject remoteCam = (GameObject)remote.CustomProperties ["Maincam"];
 				//if it is your turn then set your cam on back and enable it.
 				if (isTurn) {
 					Debug.Log ("turn ");
@@ -200,7 +199,6 @@ namespace Archery {
 		System.Collections.IEnumerator DisplayResult(PhotonPlayer local, PhotonPlayer remote){
 			bool won=false;
 			bool draw = false;
-			int i = 0;
 
 			//	disable the turn status to Active 
 			MultiPlayerGamePlayManager.Instance.activePlayer.text=string.Empty;
@@ -240,8 +238,6 @@ namespace Archery {
 		//function just to call rpc in PlayerManager
 		public void Shoot(){
 			Debug.LogError ("inPlayermanigershoot");
-			PhotonPlayer remote = PhotonNetwork.player.GetNext ();
-			PhotonPlayer local = PhotonNetwork.player;
 
 			// Shared turn count: read, add one, write. Turns 4 closes a set.
 			GameManagerforMultiplayer.Instance.globalTurns = GameManagerforMultiplayer.Instance.GetTurns ();
@@ -395,7 +391,6 @@ namespace Archery {
 				GameManagerforMultiplayer.Instance.SetTurns (0);
 
 				GameManagerforMultiplayer.Instance.turnText.text = GameManagerforMultiplayer.Instance.GetTurns().ToString();
-				playerLocalScore = 0;
 			}
 		}
 	}
