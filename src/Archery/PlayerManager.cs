@@ -196,7 +196,7 @@ namespace Archery {
 			//this is a empty rpc just to fool photon to sync and update position in the photon view
 		}
 
-		System.Collections.IEnumerator DisplayResult(PhotonPlayer local, PhotonPlayer remote){
+		IEnumerator DisplayResult(PhotonPlayer local, PhotonPlayer remote){
 			bool won=false;
 			bool draw = false;
 
@@ -334,7 +334,7 @@ namespace Archery {
 			}
 		}
 
-		System.Collections.IEnumerator ResetPlayer(){
+		IEnumerator ResetPlayer(){
 			yield return new WaitForSeconds (2);
 
 			PhotonView px = PhotonView.Get (this);
