@@ -28,7 +28,7 @@ namespace Archery {
 		public bool startGame = false;
 		PunTurnManager turnManager;
 		public static GameManagerforMultiplayer Instance;
-		GameObject obj;
+		GameObject localPlayer;
 		camScript[] cams;
 		public bool IsCamSet;
 
@@ -56,7 +56,7 @@ namespace Archery {
 				// The player list already includes this client, so the first joiner spawns at
 				// index 0 and the second at index 1.
 				Vector3 movePosi = spawnPoints [PhotonNetwork.playerList.Length - 1].position;
-				obj=PhotonNetwork.Instantiate(this.playerPrefab.name, movePosi, Quaternion.identity, 0);
+				localPlayer=PhotonNetwork.Instantiate(this.playerPrefab.name, movePosi, Quaternion.identity, 0);
 				currentSpawnPoint = (currentSpawnPoint +1 ) % spawnPoints.Length;
 			}
 			else
@@ -180,7 +180,7 @@ namespace Archery {
 			for (int i = 0; i < cams.Length; i++) {
 				// A camera under this client's own player root counts as local; every other camera
 				// counts as remote. Each array must hold every camera found on its side.
-				if (cams [i].transform.root == obj.transform) {
+				if (cams [i].transform.root == localPlayer.transform) {
 					localPlayerCam[p] = cams[i].gameObject.GetComponent<Camera> ();
 					p++;
 				} else {
